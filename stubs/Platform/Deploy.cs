@@ -1,5 +1,6 @@
 // Stand-in for the platform's data-centre, install and package types that src/ imports; not the
 // real platform. Only the members that src/ and the stand-in server use.
+using System;
 using System.Collections.Generic;
 using Kingdee.BOS.Install.Core;
 using Kingdee.BOS.Package.ProductModel;
@@ -11,13 +12,36 @@ namespace Kingdee.BOS.DataCenterInfo
     /// </summary>
     public interface IDataCenterInfo
     {
+        string Id { get; set; }
     }
 
     /// <summary>
-    /// Base of the data-centre records.
+    /// Base of the data-centre records: what the caller tells the MC of a data centre.
     /// </summary>
     public abstract class AbstarctDataCenterInfo : IDataCenterInfo
     {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public Context.DataBaseCategory Category { get; set; }
+
+        public string TenantId { get; set; }
+
+        /// <summary>
+        /// Edition of the data centre (all, abb, gz).
+        /// </summary>
+        public string Edition { get; set; }
+
+        public string DBServerIp { get; set; }
+
+        public string DataBaseName { get; set; }
+
+        public string DataBaseVersion { get; set; }
+
+        public string ReadCommittedSnapshot { get; set; }
+
+        public List<int> LocaleIds { get; set; } = new List<int>();
     }
 
     /// <summary>
@@ -66,24 +90,56 @@ namespace Kingdee.BOS.DataCenterInfo
         public string DisplayName { get; set; }
     }
 
+    /// <summary>
+    /// An application site that registers with the MC.
+    /// </summary>
     public class KDSite
     {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
+
+        public string HostNumber { get; set; }
+
+        /// <summary>
+        /// True for a site of the MC itself, false for a business site.
+        /// </summary>
+        public bool IsMC { get; set; }
     }
 
     public class DCVersionInfo
     {
+        public string DataCenterId { get; set; }
+
+        public string PatchNo { get; set; }
+
+        public List<string> PkgIds { get; set; }
     }
 
     public class UploadFullDCInfo
     {
+        public string DataCenterId { get; set; }
+
+        public string PatchNo { get; set; }
+
+        public DateTime? UploadDate { get; set; }
     }
 
     public class DataCenterEncryptionInfo
     {
+        public string DataCenterId { get; set; }
+
+        public string EncryptionType { get; set; }
     }
 
+    /// <summary>
+    /// A tenant of a data centre as an application client sees it.
+    /// </summary>
     public class ClientMcInfo
     {
+        public string DataCenterId { get; set; }
+
+        public string TenantId { get; set; }
     }
 }
 
@@ -124,14 +180,14 @@ namespace Kingdee.BOS.Install.Core
     /// </summary>
     public class StartResult
     {
-        private readonly Dictionary<MsgType, string> messages = new Dictionary<MsgType, string>();
-
         public OpeResult Result { get; set; }
+
+        public Dictionary<MsgType, string> Messages { get; } = new Dictionary<MsgType, string>();
 
         public string GetMsg(MsgType type)
         {
             string message;
-            return messages.TryGetValue(type, out message) ? message : "";
+            return Messages.TryGetValue(type, out message) ? message : "";
         }
     }
 
@@ -141,6 +197,8 @@ namespace Kingdee.BOS.Install.Core
     public class StartPkgInfo
     {
         public string PkgId { get; set; }
+
+        public string FileName { get; set; }
     }
 
     public class ValidateInstallParam
@@ -149,6 +207,9 @@ namespace Kingdee.BOS.Install.Core
 
     public class ValidateInstallResult
     {
+        public bool Successful { get; set; }
+
+        public string Message { get; set; }
     }
 }
 

@@ -5,10 +5,12 @@ using System.Collections.Generic;
 namespace Kingdee.BOS
 {
     /// <summary>
-    /// The caller's context. The stand-in server keeps one MC, so the context carries nothing.
+    /// The caller's context: the data centre it works in.
     /// </summary>
     public class Context
     {
+        public string DBId { get; set; }
+
         /// <summary>
         /// Product category of a data centre.
         /// </summary>

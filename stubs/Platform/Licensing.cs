@@ -15,8 +15,18 @@ namespace Kingdee.BOS.ProductModel
     {
     }
 
+    /// <summary>
+    /// A registered or logged-on user.
+    /// </summary>
     public class LoggedOnUserInfo
     {
+        public long UserId { get; set; }
+
+        public string UserName { get; set; }
+
+        public string TenantId { get; set; }
+
+        public string UserToken { get; set; }
     }
 
     public class LoggedOnUserQueryPara
@@ -25,10 +35,18 @@ namespace Kingdee.BOS.ProductModel
 
     public class KDProductServiceInfo
     {
+        public string DataCenterId { get; set; }
+
+        public string Edition { get; set; }
+
+        public string PatchNo { get; set; }
     }
 
     public class KDServiceValidateResult
     {
+        public bool IsValid { get; set; }
+
+        public string Message { get; set; }
     }
 }
 

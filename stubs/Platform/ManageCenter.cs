@@ -1,18 +1,34 @@
 // Stand-in for the platform's management-centre entity types that src/ imports; not the real
 // platform. Only the members that src/ and the stand-in server use.
+using System.Collections.Generic;
 
 namespace Kingdee.BOS.BusinessEntity
 {
+    /// <summary>
+    /// An independent software vendor known to the MC.
+    /// </summary>
     public class ISV
     {
+        public string Id { get; set; }
+
+        public string Name { get; set; }
     }
 
     public class CRMServiceCustInfo
     {
+        public string ProductCode { get; set; }
+
+        public string CustName { get; set; }
     }
 
+    /// <summary>
+    /// The MC as a client that holds a token sees it.
+    /// </summary>
     public class MCInfo
     {
+        public string ClientToken { get; set; }
+
+        public List<string> DataCenterIds { get; set; }
     }
 
     public enum Enu_FlowCrlType
@@ -21,16 +37,36 @@ namespace Kingdee.BOS.BusinessEntity
         Storage
     }
 
+    /// <summary>
+    /// A tenant's flow or storage limit and what it has used.
+    /// </summary>
     public class FlowControlInfo
     {
+        public string TenantId { get; set; }
+
+        public Enu_FlowCrlType Type { get; set; }
+
+        public long Limit { get; set; }
+
+        public long Used { get; set; }
     }
 
     public class FlowStorageUsedModel
     {
+        public string TenantId { get; set; }
+
+        public Enu_FlowCrlType Type { get; set; }
+
+        public long Used { get; set; }
     }
 
     public class FlowStorageUpdateInfo
     {
+        public string TenantId { get; set; }
+
+        public Enu_FlowCrlType Type { get; set; }
+
+        public long Limit { get; set; }
     }
 }
 
@@ -41,6 +77,15 @@ namespace Kingdee.BOS.DataEntity
     /// </summary>
     public class SqlParam
     {
+        public SqlParam(string name, object value)
+        {
+            Name = name;
+            Value = value;
+        }
+
+        public string Name { get; set; }
+
+        public object Value { get; set; }
     }
 }
 

@@ -3,6 +3,13 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using Kingdee.BOS.BusinessEntity;
+using Kingdee.BOS.DataCenterInfo;
+using Kingdee.BOS.Install.Core;
+using Kingdee.BOS.Orm.DataEntity;
+using Kingdee.BOS.Package.ProductModel;
+using Kingdee.BOS.ProductModel;
+using Newtonsoft.Json.Linq;
 
 namespace StandIn.Server
 {
@@ -23,9 +30,141 @@ namespace StandIn.Server
             Data = new McStore();
         }
 
+        /// <summary>
+        /// Id of the MC's own data centre, the one that MCWebProxy creates and upgrades.
+        /// </summary>
+        public const string McDataCenterId = "999";
+
+        public const string LicenceRefusal = "The licence server refuses: the stand-in grants no licence.";
+
+        private int sequence;
+
+        /// <summary>
+        /// A new id that the server hands out.
+        /// </summary>
+        public string NextId(string prefix)
+        {
+            return prefix + (++sequence);
+        }
+
         public readonly Dictionary<string, int> FileServerVersions = new Dictionary<string, int>();
 
         public readonly Dictionary<string, List<string>> HostCommands = new Dictionary<string, List<string>>();
+
+        public readonly Dictionary<string, DcRecord> DataCenters = new Dictionary<string, DcRecord>();
+
+        public readonly Dictionary<string, SiteRecord> Sites = new Dictionary<string, SiteRecord>();
+
+        public readonly Dictionary<string, StartPkgInfo> Packages = new Dictionary<string, StartPkgInfo>();
+
+        public readonly Dictionary<string, ISV> Isvs = new Dictionary<string, ISV>();
+
+        public ISV CurrentIsv;
+
+        public readonly Dictionary<string, object> McSysParameters = new Dictionary<string, object>();
+
+        public readonly Dictionary<string, JObject> Tenants = new Dictionary<string, JObject>();
+
+        public readonly Dictionary<string, CRMServiceCustInfo> CrmCustomers = new Dictionary<string, CRMServiceCustInfo>();
+
+        public readonly DynamicObjectCollection Operations = new DynamicObjectCollection();
+
+        public readonly DynamicObjectCollection MileStones = new DynamicObjectCollection();
+
+        public readonly Dictionary<string, int> SmsQuota = new Dictionary<string, int>();
+
+        public readonly Dictionary<string, long> FlowLimits = new Dictionary<string, long>();
+
+        public readonly List<FlowStorageUsedModel> FlowUsed = new List<FlowStorageUsedModel>();
+
+        public readonly List<LoggedOnUserInfo> DcRegUsers = new List<LoggedOnUserInfo>();
+
+        public string LoginSecurityParameter;
+
+        public readonly List<string> AppNotices = new List<string>();
+
+        /// <summary>
+        /// Cloud-disk accounts and their passwords, the one the MC bound, and the tokens of logins.
+        /// </summary>
+        public readonly Dictionary<string, string> CloudAccounts = new Dictionary<string, string>();
+
+        public string BoundAccount;
+
+        public string BoundClientId;
+
+        public readonly Dictionary<string, string> CloudTokens = new Dictionary<string, string>();
+
+        /// <summary>
+        /// Each account's cloud disk: file id to file.
+        /// </summary>
+        public readonly Dictionary<string, Dictionary<string, CloudFile>> CloudDisks = new Dictionary<string, Dictionary<string, CloudFile>>();
+
+        public DcRecord Dc(string id)
+        {
+            return DataCenters.Get(id);
+        }
+
+        public Dictionary<string, CloudFile> Disk(string token)
+        {
+            string account = CloudTokens.Get(token);
+            return account == null ? null : CloudDisks.GetOrAdd(account);
+        }
+    }
+
+    /// <summary>
+    /// A data centre and what the MC keeps of it.
+    /// </summary>
+    public class DcRecord
+    {
+        public AbstarctDataCenterInfo Info;
+
+        public List<string> SiteIds = new List<string>();
+
+        public List<string> PkgIds = new List<string>();
+
+        public string PatchNo = "";
+
+        public DateTime? UploadDate;
+
+        public string QueryDbId;
+
+        public bool RunTask;
+
+        public string EncryptionType;
+
+        public string GlobalId;
+
+        public int TempTableCount;
+
+        public long TempTableSpace;
+    }
+
+    /// <summary>
+    /// A registered site, its state and its packages.
+    /// </summary>
+    public class SiteRecord
+    {
+        public KDSite Site;
+
+        public bool Running = true;
+
+        public List<string> PkgIds = new List<string>();
+
+        public SiteInfo ToSiteInfo()
+        {
+            return new SiteInfo { Id = Site.Id, DeploySite = new DeployItem { DisplayName = Site.Name } };
+        }
+    }
+
+    public class CloudFile
+    {
+        public string Id;
+
+        public string Name;
+
+        public string Folder;
+
+        public byte[] Content;
     }
 
     /// <summary>
