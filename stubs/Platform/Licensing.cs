@@ -54,18 +54,40 @@ namespace Kingdee.BOS.ProductModel.Sms
 {
     public class InitSmsModel
     {
+        public string TenantId { get; set; }
     }
 
     public class SmsInitRltModel
     {
+        public string TenantId { get; set; }
+
+        public int SmsCount { get; set; }
     }
 
+    /// <summary>
+    /// How many of the messages about to be sent the quota allows.
+    /// </summary>
     public class PrepareSendSmsInfo
     {
+        public string TenantId { get; set; }
+
+        public int AllowCount { get; set; }
+
+        public int LeftCount { get; set; }
     }
 
+    /// <summary>
+    /// A tenant's SMS figures as synced to the business site.
+    /// </summary>
     public class SmsCntInfoSync
     {
+        public string TenantId { get; set; }
+
+        public string DbId { get; set; }
+
+        public int TotalCount { get; set; }
+
+        public int OccurCount { get; set; }
     }
 }
 

@@ -6,6 +6,7 @@ using System.IO;
 using Kingdee.BOS.BusinessEntity;
 using Kingdee.BOS.DataCenterInfo;
 using Kingdee.BOS.Install.Core;
+using Kingdee.BOS.JSON;
 using Kingdee.BOS.Orm.DataEntity;
 using Kingdee.BOS.Package.ProductModel;
 using Kingdee.BOS.ProductModel;
@@ -71,7 +72,18 @@ namespace StandIn.Server
 
         public readonly DynamicObjectCollection MileStones = new DynamicObjectCollection();
 
+        /// <summary>
+        /// SMS bought (only SetSMSCount adds to it), sent, and sent as last synced, per tenant.
+        /// </summary>
         public readonly Dictionary<string, int> SmsQuota = new Dictionary<string, int>();
+
+        public readonly Dictionary<string, int> SmsSent = new Dictionary<string, int>();
+
+        public readonly Dictionary<string, int> SmsOccurred = new Dictionary<string, int>();
+
+        public string MachineKey;
+
+        public readonly List<JSONObject> AccountApps = new List<JSONObject>();
 
         public readonly Dictionary<string, long> FlowLimits = new Dictionary<string, long>();
 
