@@ -1,15 +1,26 @@
 // Stand-in for the platform's health-centre, monitoring, environment-check, message-centre and
 // cloud-ops types that src/ imports; not the real platform. Only the members that src/ and the
 // stand-in server use.
+using System;
+using System.Collections.Generic;
 
 namespace Kingdee.BOS.BusinessEntity.CloudHealthCenter
 {
+    /// <summary>
+    /// Data collected for the data collection centre.
+    /// </summary>
     public class CollectedData
     {
+        public string Id { get; set; }
+
+        public string Content { get; set; }
     }
 
     public class UploadPluginInfo
     {
+        public string HostId { get; set; }
+
+        public string PluginName { get; set; }
     }
 
     public enum HealthServerCodeEnum
@@ -18,16 +29,44 @@ namespace Kingdee.BOS.BusinessEntity.CloudHealthCenter
         SandboxReport = 2
     }
 
+    /// <summary>
+    /// A monitoring scheme of a category and tag: the data centres it covers and its parameters.
+    /// </summary>
     public class MonitoringSchemeInfo
     {
+        public string Name { get; set; }
+
+        public int Category { get; set; }
+
+        public string TagId { get; set; }
+
+        public List<string> DataCenterIds { get; set; } = new List<string>();
+
+        public List<ParameterInfo> Parameters { get; set; } = new List<ParameterInfo>();
     }
 
+    /// <summary>
+    /// A monitoring parameter, global when HostId is null.
+    /// </summary>
     public class ParameterInfo
     {
+        public string HostId { get; set; }
+
+        public string Key { get; set; }
+
+        public string Value { get; set; }
     }
 
+    /// <summary>
+    /// A host that monitoring has collected from.
+    /// </summary>
     public class AppHostNode
     {
+        public string HostId { get; set; }
+
+        public int HostType { get; set; }
+
+        public DateTime LastCollectTime { get; set; }
     }
 }
 
@@ -38,6 +77,66 @@ namespace Kingdee.BOS.Util
     /// </summary>
     public class MonitorInfo
     {
+        public string HostId { get; set; }
+
+        public int HostType { get; set; }
+
+        public DateTime CollectTime { get; set; }
+
+        public int CpuUsage { get; set; }
+
+        public int MemoryUsage { get; set; }
+
+        public double DiskReadKBPS { get; set; }
+
+        public double DiskWriteKBPS { get; set; }
+
+        public string DiskInfo { get; set; }
+
+        /// <summary>
+        /// The database sampled, and the detection task the sample belongs to.
+        /// </summary>
+        public string DBServer { get; set; }
+
+        public string DBName { get; set; }
+
+        public int TaskId { get; set; }
+
+        public int TempTableCount { get; set; }
+
+        public long TempTableSpace { get; set; }
+
+        public List<TableStat> Tables { get; set; } = new List<TableStat>();
+
+        public List<SqlStat> Sqls { get; set; } = new List<SqlStat>();
+    }
+
+    /// <summary>
+    /// Disk use of one table.
+    /// </summary>
+    public class TableStat
+    {
+        public string TableName { get; set; }
+
+        public long DataKB { get; set; }
+
+        public long IndexKB { get; set; }
+    }
+
+    /// <summary>
+    /// Time and IO of the SQL run on one table.
+    /// </summary>
+    public class SqlStat
+    {
+        public string TableName { get; set; }
+
+        public string Id { get; set; }
+
+        public string EcpId { get; set; }
+
+        public long CpuTime { get; set; }
+
+        public long Reads { get; set; }
     }
 }
 
@@ -48,6 +147,22 @@ namespace Kingdee.BOS.Core
     /// </summary>
     public class Schedule
     {
+        public string Id { get; set; }
+
+        public string HostId { get; set; }
+
+        public string Name { get; set; }
+
+        public string RunOut { get; set; }
+
+        public DateTime? LastFinishTime { get; set; }
+
+        public int RunCount { get; set; }
+
+        /// <summary>
+        /// Set by a timer trigger; the scheduler's next run runs the schedule.
+        /// </summary>
+        public bool Due { get; set; }
     }
 }
 
@@ -55,18 +170,39 @@ namespace Kingdee.BOS.BusinessEntity.EnvironmentDetect
 {
     public class DetectionResult
     {
+        public string DataCenterId { get; set; }
+
+        public string ItemCode { get; set; }
+
+        public bool Passed { get; set; }
     }
 
     public class DetectionRepariResult
     {
+        public string DataCenterId { get; set; }
+
+        public string ItemCode { get; set; }
+
+        public bool Repaired { get; set; }
     }
 
     public class DetectionItemInfo
     {
+        public string DataCenterId { get; set; }
+
+        public string Code { get; set; }
     }
 
+    /// <summary>
+    /// The outcome of an asynchronous check or repair.
+    /// </summary>
     public class DetectionAnsycResult
     {
+        public string Id { get; set; }
+
+        public List<DetectionResult> DetectResults { get; set; }
+
+        public List<DetectionRepariResult> RepairResults { get; set; }
     }
 }
 

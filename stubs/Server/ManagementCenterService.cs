@@ -37,16 +37,6 @@ namespace StandIn.Server
             }
         }
 
-        private static DynamicObject Row(params object[] namesAndValues)
-        {
-            var row = new DynamicObject();
-            for (int i = 0; i < namesAndValues.Length; i += 2)
-            {
-                row[(string)namesAndValues[i]] = namesAndValues[i + 1];
-            }
-            return row;
-        }
-
         private static StartResult Started(string failure)
         {
             var result = new StartResult { Result = failure == null ? OpeResult.Success : OpeResult.Failure };
@@ -118,9 +108,7 @@ namespace StandIn.Server
 
         public DynamicObjectCollection GetAllPkgInfo(Context ctx)
         {
-            var rows = new DynamicObjectCollection();
-            rows.AddRange(Data.Packages.Values.Select(p => Row("PkgId", p.PkgId, "FileName", p.FileName)));
-            return rows;
+            return Answer.Rows(Data.Packages.Values.Select(p => Answer.Row("PkgId", p.PkgId, "FileName", p.FileName)));
         }
 
         private static string InstallTarget(IDataCenterInfo dc, StartArg arg)
@@ -204,7 +192,7 @@ namespace StandIn.Server
             var rows = new DynamicObjectCollection();
             if (Data.BoundAccount != null)
             {
-                rows.Add(Row("Account", Data.BoundAccount, "ClientId", Data.BoundClientId));
+                rows.Add(Answer.Row("Account", Data.BoundAccount, "ClientId", Data.BoundClientId));
             }
             return rows;
         }
@@ -267,7 +255,7 @@ namespace StandIn.Server
 
         public void InsertOperation(Context mgCtx, List<SqlParam> parm)
         {
-            Data.Operations.Add(Row(parm.SelectMany(p => new[] { p.Name, p.Value }).ToArray()));
+            Data.Operations.Add(Answer.Row(parm.SelectMany(p => new[] { p.Name, p.Value }).ToArray()));
         }
 
         /// <summary>
@@ -288,7 +276,7 @@ namespace StandIn.Server
 
         public void InsertMileStone(Context mgCtx, List<SqlParam> parm)
         {
-            Data.MileStones.Add(Row(parm.SelectMany(p => new[] { p.Name, p.Value }).ToArray()));
+            Data.MileStones.Add(Answer.Row(parm.SelectMany(p => new[] { p.Name, p.Value }).ToArray()));
         }
 
         public void UpdateMileStone(Context mgCtx, List<SqlParam> parm)
@@ -298,9 +286,7 @@ namespace StandIn.Server
 
         public DynamicObjectCollection GetMileStoneInfo(Context mgCtx, SqlParam[] parm)
         {
-            var rows = new DynamicObjectCollection();
-            rows.AddRange(Data.MileStones.Where(r => parm.All(p => Equals(r.Get(p.Name), p.Value))));
-            return rows;
+            return Answer.Rows(Data.MileStones.Where(r => parm.All(p => Equals(r.Get(p.Name), p.Value))));
         }
 
         public string CreateTenant(string strJSON)
@@ -375,7 +361,7 @@ namespace StandIn.Server
         public DynamicObject GetDCSafeSetting(Context ctx, string dataCenterId)
         {
             DcRecord record = Data.Dc(dataCenterId);
-            return record == null ? null : Row("DataCenterId", dataCenterId, "EncryptionType", record.EncryptionType, "AllowRunTask", record.RunTask, "LoginSecurity", Data.LoginSecurityParameter);
+            return record == null ? null : Answer.Row("DataCenterId", dataCenterId, "EncryptionType", record.EncryptionType, "AllowRunTask", record.RunTask, "LoginSecurity", Data.LoginSecurityParameter);
         }
 
         public string GetTenantIdByHost(Context ctx, string host)
@@ -422,7 +408,7 @@ namespace StandIn.Server
 
         private static IEnumerable<SiteRecord> SitesOf(string dcId)
         {
-            return (Data.Dc(dcId)?.SiteIds ?? new List<string>()).Select(id => Data.Sites.Get(id)).Where(s => s != null);
+            return Data.Dc(dcId)?.Sites() ?? new SiteRecord[0];
         }
 
         public string GetHostNumberByDataCenterId(Context mcCtx, string dcId)

@@ -2,14 +2,20 @@
 // write and read, kept in memory as a server's database would keep them, and its settings.
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.IO;
+using System.Linq;
 using Kingdee.BOS.BusinessEntity;
+using Kingdee.BOS.BusinessEntity.CloudHealthCenter;
+using Kingdee.BOS.BusinessEntity.EnvironmentDetect;
+using Kingdee.BOS.Core;
 using Kingdee.BOS.DataCenterInfo;
 using Kingdee.BOS.Install.Core;
 using Kingdee.BOS.JSON;
 using Kingdee.BOS.Orm.DataEntity;
 using Kingdee.BOS.Package.ProductModel;
 using Kingdee.BOS.ProductModel;
+using Kingdee.BOS.Util;
 using Newtonsoft.Json.Linq;
 
 namespace StandIn.Server
@@ -111,6 +117,41 @@ namespace StandIn.Server
         /// </summary>
         public readonly Dictionary<string, Dictionary<string, CloudFile>> CloudDisks = new Dictionary<string, Dictionary<string, CloudFile>>();
 
+        /// <summary>
+        /// Monitoring: samples collected, host signs (sign and level), schemes, the switch and job.
+        /// </summary>
+        public readonly List<MonitorInfo> Samples = new List<MonitorInfo>();
+
+        public readonly Dictionary<string, DateTime> NextCollectTimes = new Dictionary<string, DateTime>();
+
+        public readonly Dictionary<string, Tuple<string, int>> HostSigns = new Dictionary<string, Tuple<string, int>>();
+
+        public readonly List<MonitoringSchemeInfo> Schemes = new List<MonitoringSchemeInfo>();
+
+        public bool MonitoringEnabled;
+
+        public string[] MonitoringJob;
+
+        public readonly Dictionary<string, Schedule> Schedules = new Dictionary<string, Schedule>();
+
+        public readonly Dictionary<string, string> GlobalParameters = new Dictionary<string, string>();
+
+        public readonly Dictionary<string, Dictionary<string, string>> HostParameters = new Dictionary<string, Dictionary<string, string>>();
+
+        public readonly DynamicObjectCollection WarnMessages = new DynamicObjectCollection();
+
+        public readonly Dictionary<string, ReportRecord> Reports = new Dictionary<string, ReportRecord>();
+
+        public readonly Dictionary<string, string> ReportJobs = new Dictionary<string, string>();
+
+        public readonly Dictionary<string, DetectionAnsycResult> AsyncDetections = new Dictionary<string, DetectionAnsycResult>();
+
+        public readonly Dictionary<string, CollectedData> DccCache = new Dictionary<string, CollectedData>();
+
+        public readonly List<UploadEntry> UploadQueue = new List<UploadEntry>();
+
+        public readonly Dictionary<string, DateTime> UploadSenders = new Dictionary<string, DateTime>();
+
         public DcRecord Dc(string id)
         {
             return DataCenters.Get(id);
@@ -149,6 +190,11 @@ namespace StandIn.Server
         public int TempTableCount;
 
         public long TempTableSpace;
+
+        public IEnumerable<SiteRecord> Sites()
+        {
+            return SiteIds.Select(id => McStore.Data.Sites.Get(id)).Where(s => s != null);
+        }
     }
 
     /// <summary>
@@ -168,6 +214,32 @@ namespace StandIn.Server
         }
     }
 
+    public class ReportRecord
+    {
+        public int FileId;
+
+        public Dictionary<string, object> Args;
+
+        public string MasterFile;
+
+        public List<string> Files = new List<string>();
+
+        public JSONObject Content;
+
+        public int Status;
+
+        public string CloudId;
+    }
+
+    public class UploadEntry
+    {
+        public string Id;
+
+        public JToken Data;
+
+        public bool Locked;
+    }
+
     public class CloudFile
     {
         public string Id;
@@ -177,6 +249,53 @@ namespace StandIn.Server
         public string Folder;
 
         public byte[] Content;
+    }
+
+    /// <summary>
+    /// Shapes of the server's answers.
+    /// </summary>
+    public static class Answer
+    {
+        public static ResultInfo Ok(string message = "")
+        {
+            return new ResultInfo { Successful = true, Message = message };
+        }
+
+        public static ResultInfo Fail(string message)
+        {
+            return new ResultInfo { Successful = false, Message = message };
+        }
+
+        public static DynamicObject Row(params object[] namesAndValues)
+        {
+            var row = new DynamicObject();
+            for (int i = 0; i < namesAndValues.Length; i += 2)
+            {
+                row[(string)namesAndValues[i]] = namesAndValues[i + 1];
+            }
+            return row;
+        }
+
+        public static DynamicObjectCollection Rows(IEnumerable<DynamicObject> rows)
+        {
+            var collection = new DynamicObjectCollection();
+            collection.AddRange(rows);
+            return collection;
+        }
+
+        public static DataTable Table(string[] columns, IEnumerable<object[]> rows)
+        {
+            var table = new DataTable();
+            foreach (string column in columns)
+            {
+                table.Columns.Add(column, typeof(object));
+            }
+            foreach (object[] row in rows)
+            {
+                table.Rows.Add(row);
+            }
+            return table;
+        }
     }
 
     /// <summary>
