@@ -208,24 +208,56 @@ namespace Kingdee.BOS.BusinessEntity.EnvironmentDetect
 
 namespace Kingdee.BOS.BizTipsInfo
 {
+    /// <summary>
+    /// A message of the cloud message centre.
+    /// </summary>
     public interface IBizTipsInfos
     {
+        string Id { get; set; }
+
+        string Title { get; set; }
+
+        bool IsRead { get; set; }
+    }
+
+    public class KDBizTipsInfos : IBizTipsInfos
+    {
+        public string Id { get; set; }
+
+        public string Title { get; set; }
+
+        public bool IsRead { get; set; }
     }
 
     public class KDBizTipsQueryParameter
     {
+        public bool? IsRead { get; set; }
     }
 
+    /// <summary>
+    /// Sets one field of the messages named.
+    /// </summary>
     public class KDBatchUpdateParameter
     {
+        public List<string> Ids { get; set; }
+
+        public string FieldName { get; set; }
+
+        public object Value { get; set; }
     }
 
     public class KDBizTipsInvestigate
     {
+        public string Id { get; set; }
+
+        public string Subject { get; set; }
+
+        public string Result { get; set; }
     }
 
     public class KDBizTipInvestigateQueryParameter
     {
+        public List<string> Ids { get; set; }
     }
 }
 
@@ -233,9 +265,28 @@ namespace Kingdee.BOS.MC.DataEntity
 {
     public class ReportResult
     {
+        public bool Completed { get; set; }
+
+        public string FileId { get; set; }
+
+        public int Percent { get; set; }
+
+        public string Message { get; set; }
     }
 
+    /// <summary>
+    /// How much of a local file has been uploaded to a cloud disk.
+    /// </summary>
     public class FileUploadProgress
     {
+        public string Token { get; set; }
+
+        public string FilePath { get; set; }
+
+        public string Folder { get; set; }
+
+        public long Uploaded { get; set; }
+
+        public long Total { get; set; }
     }
 }

@@ -5,9 +5,11 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
+using Kingdee.BOS.BizTipsInfo;
 using Kingdee.BOS.BusinessEntity;
 using Kingdee.BOS.BusinessEntity.CloudHealthCenter;
 using Kingdee.BOS.BusinessEntity.EnvironmentDetect;
+using Kingdee.BOS.BusinessEntity.ManageCenter;
 using Kingdee.BOS.Core;
 using Kingdee.BOS.DataCenterInfo;
 using Kingdee.BOS.Install.Core;
@@ -29,6 +31,12 @@ namespace StandIn.Server
         /// The stand-in's data folder (setting): version files live under dataver/{tagId}.
         /// </summary>
         public static string DataFolder { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mcdata");
+
+        /// <summary>
+        /// The stand-in MC's own URL (setting), on this machine; other URLs name MCs that can't be
+        /// reached.
+        /// </summary>
+        public static string McUrl { get; set; } = "http://localhost/mc";
 
         public static McStore Data { get; private set; } = new McStore();
 
@@ -151,6 +159,33 @@ namespace StandIn.Server
         public readonly List<UploadEntry> UploadQueue = new List<UploadEntry>();
 
         public readonly Dictionary<string, DateTime> UploadSenders = new Dictionary<string, DateTime>();
+
+        /// <summary>
+        /// Deployment: MC URLs set offline, synchronisation log and async results, HA settings.
+        /// </summary>
+        public readonly List<string> OffLineUrls = new List<string>();
+
+        public readonly List<string> SyncLog = new List<string>();
+
+        public readonly Dictionary<string, AsyncExecuteResult> SyncResults = new Dictionary<string, AsyncExecuteResult>();
+
+        public MCHighAvailabilitySetting HighAvailability;
+
+        public MCHAMonitorSetting HAMonitor;
+
+        public readonly List<McUpdateCacheItem> CacheUpdates = new List<McUpdateCacheItem>();
+
+        public readonly List<string> SchedulerRuns = new List<string>();
+
+        public readonly Dictionary<int, CloudStorageAccountInfo> CloudSpaceAccounts = new Dictionary<int, CloudStorageAccountInfo>();
+
+        public readonly List<CloudStorageOperationRecordInfo> OperationRecords = new List<CloudStorageOperationRecordInfo>();
+
+        public readonly Dictionary<string, Dictionary<string, IBizTipsInfos>> BizTips = new Dictionary<string, Dictionary<string, IBizTipsInfos>>();
+
+        public readonly Dictionary<string, DateTime> BizTipsSaved = new Dictionary<string, DateTime>();
+
+        public readonly Dictionary<string, Dictionary<string, KDBizTipsInvestigate>> Investigates = new Dictionary<string, Dictionary<string, KDBizTipsInvestigate>>();
 
         public DcRecord Dc(string id)
         {

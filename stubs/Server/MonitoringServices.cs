@@ -183,6 +183,14 @@ namespace StandIn.Server
 
         public ResultInfo IsMcAppHost(string hostId)
         {
+            return McAppHost(hostId);
+        }
+
+        /// <summary>
+        /// Whether a site of the MC itself runs on the host.
+        /// </summary>
+        public static ResultInfo McAppHost(string hostId)
+        {
             bool mc = Data.Sites.Values.Any(s => s.Site.IsMC && s.Site.HostNumber == hostId);
             return mc ? Answer.Ok() : Answer.Fail("Host " + hostId + " runs no MC site");
         }
