@@ -2,6 +2,7 @@
 // real platform. Only the members that src/ and the stand-in server use.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Kingdee.BOS.Install.Core;
 using Kingdee.BOS.Package.ProductModel;
 
@@ -199,6 +200,11 @@ namespace Kingdee.BOS.Install.Core
         public string PkgId { get; set; }
 
         public string FileName { get; set; }
+
+        /// <summary>
+        /// The site that holds the package, in a site's package set.
+        /// </summary>
+        public string SiteId { get; set; }
     }
 
     public class ValidateInstallParam
@@ -239,43 +245,87 @@ namespace Kingdee.BOS.Package.ProductModel
         Biz
     }
 
+    /// <summary>
+    /// A package to install and the packages it requires.
+    /// </summary>
     public class Manifest
     {
+        public string PkgId { get; set; }
+
+        public List<string> Requires { get; set; }
     }
 
+    /// <summary>
+    /// Packages that an import replaced, or that a removal did not find.
+    /// </summary>
     public class ConflictInfo
     {
+        public List<string> PkgIds { get; set; }
     }
 
     public class FTPFileServer
     {
+        public string Host { get; set; }
+
+        public int Port { get; set; }
+
+        public string User { get; set; }
     }
 
+    /// <summary>
+    /// Package files to import, by file name.
+    /// </summary>
     public class ImportArg
     {
+        public Dictionary<string, Stream> PackageFiles { get; set; }
     }
 
     public class ImportResult
     {
+        public bool Successful { get; set; }
+
+        public List<string> PkgIds { get; set; }
+
+        public string Message { get; set; }
     }
 
+    /// <summary>
+    /// A site whose environment is checked; Ready when it is registered and running.
+    /// </summary>
     public class DynInitParams
     {
+        public string SiteId { get; set; }
+
+        public bool Ready { get; set; }
     }
 
     public class EnvVersion
     {
+        public string Component { get; set; }
+
+        public string Version { get; set; }
     }
 
     public class EnvVersionParam
     {
+        public List<string> Components { get; set; }
     }
 
+    /// <summary>
+    /// A data centre and the packages it still needs.
+    /// </summary>
     public class RequairPackageState
     {
+        public string DataCenterId { get; set; }
+
+        public List<string> PkgIds { get; set; }
     }
 
+    /// <summary>
+    /// Limits the packages asked for, when set.
+    /// </summary>
     public class PatchRequestParam
     {
+        public List<string> PkgIds { get; set; }
     }
 }

@@ -119,7 +119,7 @@ namespace StandIn.Server
         private static void Install(DcRecord record, List<DCRefSiteInfo> sites, StartArg arg)
         {
             record.SiteIds = (sites ?? new List<DCRefSiteInfo>()).Select(s => s.Id).ToList();
-            record.PkgIds = record.PkgIds.Union((arg.PkgIds ?? new List<StartPkgInfo>()).Select(p => p.PkgId)).ToList();
+            record.Apply((arg.PkgIds ?? new List<StartPkgInfo>()).Select(p => p.PkgId));
         }
 
         public StartResult CreateDataCenter(Context mgmt, ICreateDataCenter dc, StartArg arg)

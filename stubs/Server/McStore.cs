@@ -72,6 +72,12 @@ namespace StandIn.Server
 
         public readonly Dictionary<string, StartPkgInfo> Packages = new Dictionary<string, StartPkgInfo>();
 
+        public readonly Dictionary<string, int> PermissionVersions = new Dictionary<string, int>();
+
+        public FTPFileServer CommonFileServer;
+
+        public readonly List<string> Initializations = new List<string>();
+
         public readonly Dictionary<string, ISV> Isvs = new Dictionary<string, ISV>();
 
         public ISV CurrentIsv;
@@ -226,6 +232,18 @@ namespace StandIn.Server
 
         public long TempTableSpace;
 
+        /// <summary>
+        /// Applies packages to the data centre and its sites.
+        /// </summary>
+        public void Apply(IEnumerable<string> pkgIds)
+        {
+            PkgIds = PkgIds.Union(pkgIds).ToList();
+            foreach (SiteRecord site in Sites())
+            {
+                site.PkgIds = site.PkgIds.Union(PkgIds).ToList();
+            }
+        }
+
         public IEnumerable<SiteRecord> Sites()
         {
             return SiteIds.Select(id => McStore.Data.Sites.Get(id)).Where(s => s != null);
@@ -342,6 +360,14 @@ namespace StandIn.Server
         {
             TValue value;
             return key != null && records.TryGetValue(key, out value) ? value : default(TValue);
+        }
+
+        /// <summary>
+        /// Raises a key's version by one (versions start at 0) and answers the new version.
+        /// </summary>
+        public static int Raise(this IDictionary<string, int> versions, string key)
+        {
+            return versions[key] = versions.Get(key) + 1;
         }
 
         public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> records, TKey key) where TValue : new()

@@ -38,7 +38,7 @@ namespace StandIn.Server
 
         public int UpdateFileServerConfigVersion(Context ctx, string key)
         {
-            return McStore.Data.FileServerVersions[key] = GetFileServerConfigVersion(ctx, key) + 1;
+            return McStore.Data.FileServerVersions.Raise(key);
         }
     }
 }
