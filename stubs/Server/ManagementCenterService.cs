@@ -37,13 +37,6 @@ namespace StandIn.Server
             }
         }
 
-        private static StartResult Started(string failure)
-        {
-            var result = new StartResult { Result = failure == null ? OpeResult.Success : OpeResult.Failure };
-            result.Messages[MsgType.CHN] = failure ?? "";
-            return result;
-        }
-
         private static string Reply(bool success, string message, string name = null, object value = null)
         {
             var reply = new JObject { { "Success", success }, { "Message", message } };
@@ -127,10 +120,10 @@ namespace StandIn.Server
             string id = InstallTarget(dc, arg);
             if (Data.DataCenters.ContainsKey(id))
             {
-                return Started("数据中心" + id + "已存在");
+                return Answer.Started("数据中心" + id + "已存在");
             }
             Install(Data.DataCenters[id] = new DcRecord { Info = (AbstarctDataCenterInfo)dc }, dc.Sites, arg);
-            return Started(null);
+            return Answer.Started(null);
         }
 
         public StartResult UpgradeDataCenter(Context mgmt, IUpgradeDataCenter dc, StartArg arg)
@@ -138,10 +131,10 @@ namespace StandIn.Server
             DcRecord record = Data.Dc(InstallTarget(dc, arg));
             if (record == null)
             {
-                return Started("数据中心" + dc.Id + "不存在");
+                return Answer.Started("数据中心" + dc.Id + "不存在");
             }
             Install(record, dc.Sites, arg);
-            return Started(null);
+            return Answer.Started(null);
         }
 
         public IDataCenterInfo SaveBizDataCenter(Context mgmt, IDataCenterInfo dc, bool isRegistQueryDb)

@@ -319,6 +319,16 @@ namespace StandIn.Server
             return new ResultInfo { Successful = false, Message = message };
         }
 
+        /// <summary>
+        /// An install's outcome: failed with the failure's message, or succeeded with success's.
+        /// </summary>
+        public static StartResult Started(string failure, string success = "")
+        {
+            var result = new StartResult { Result = failure == null ? OpeResult.Success : OpeResult.Failure };
+            result.Messages[MsgType.CHN] = failure ?? success;
+            return result;
+        }
+
         public static DynamicObject Row(params object[] namesAndValues)
         {
             var row = new DynamicObject();

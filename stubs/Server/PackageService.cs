@@ -63,13 +63,6 @@ namespace StandIn.Server
             return line;
         }
 
-        private static StartResult Result(string failure, string success)
-        {
-            var result = new StartResult { Result = failure == null ? OpeResult.Success : OpeResult.Failure };
-            result.Messages[MsgType.CHN] = failure ?? success;
-            return result;
-        }
-
         /// <summary>
         /// Applies packages to data centres: a failure names an unknown data centre or package.
         /// </summary>
@@ -79,10 +72,10 @@ namespace StandIn.Server
             string missingDc = dcIds.FirstOrDefault(d => Data.Dc(d) == null);
             if (missingPkg != null || missingDc != null)
             {
-                return Result(missingPkg != null ? "补丁包" + missingPkg + "未导入" : "数据中心" + missingDc + "不存在", null);
+                return Answer.Started(missingPkg != null ? "补丁包" + missingPkg + "未导入" : "数据中心" + missingDc + "不存在");
             }
             dcIds.ToList().ForEach(d => Data.Dc(d).Apply(pkgIds));
-            return Result(null, string.Join(",", pkgIds));
+            return Answer.Started(null, string.Join(",", pkgIds));
         }
 
         public string LogPreInstallPkg(Context ctx, string argObj)
@@ -194,7 +187,7 @@ namespace StandIn.Server
         {
             var known = Data.Packages.Keys.Union(manifests.Select(m => m.PkgId)).ToList();
             var missing = manifests.SelectMany(m => m.Requires ?? new List<string>()).Where(r => !known.Contains(r)).Distinct().ToList();
-            return Result(missing.Count == 0 ? null : "缺少补丁包" + string.Join(",", missing), "");
+            return Answer.Started(missing.Count == 0 ? null : "缺少补丁包" + string.Join(",", missing));
         }
 
         public StartResult StartPkg(Context ctx, StartArg arg)
