@@ -211,11 +211,6 @@ namespace StandIn.Server
 
     public class UploadDataService : IUploadDataService
     {
-        private static IEnumerable<UploadEntry> Named(string[] dataIds)
-        {
-            return McStore.Data.UploadQueue.Where(e => dataIds.Contains(e.Id));
-        }
-
         /// <summary>
         /// Queues each element of the JSON array and answers their ids as a JSON array.
         /// </summary>
@@ -254,7 +249,7 @@ namespace StandIn.Server
 
         public ResultInfo UpdateSendDataUnLock(string[] dataIds)
         {
-            var unlocked = Named(dataIds).ToList();
+            var unlocked = McStore.Data.UploadQueue.Where(e => dataIds.Contains(e.Id)).ToList();
             unlocked.ForEach(e => e.Locked = false);
             return Answer.Ok(unlocked.Count + " unlocked");
         }

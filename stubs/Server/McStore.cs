@@ -28,7 +28,8 @@ namespace StandIn.Server
     public class McStore
     {
         /// <summary>
-        /// The stand-in's data folder (setting): version files live under dataver/{tagId}.
+        /// The stand-in's data folder (setting): version files under dataver/{tagId}, the package
+        /// file server under packages/, install logs under installlogs/.
         /// </summary>
         public static string DataFolder { get; set; } = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "mcdata");
 
