@@ -79,7 +79,7 @@ namespace StandIn.Server
 
         public bool SetSmsCount(Context ctx, string tenantId, int sendedCnt)
         {
-            if (sendedCnt > GetSmsCount(ctx, tenantId))
+            if (sendedCnt < 0 || sendedCnt > GetSmsCount(ctx, tenantId))
             {
                 return false;
             }

@@ -25,6 +25,18 @@ namespace StandIn.Server
             return McStore.Data.Reports.Get(rptId);
         }
 
+        /// <summary>
+        /// Writes to a report that CreateReport handed out; a write to an unknown id changes nothing.
+        /// </summary>
+        private static void Write(string rptId, Action<ReportRecord> write)
+        {
+            ReportRecord report = Report(rptId);
+            if (report != null)
+            {
+                write(report);
+            }
+        }
+
         public string CreateReport(Context ctx, Dictionary<string, object> args)
         {
             string id = McStore.Data.NextId("rpt");
@@ -34,29 +46,32 @@ namespace StandIn.Server
 
         public void AddReportFiles(Context ctx, string rptId, string masterFile, List<string> files)
         {
-            Report(rptId).MasterFile = masterFile;
-            Report(rptId).Files = files.ToList();
+            Write(rptId, r =>
+            {
+                r.MasterFile = masterFile;
+                r.Files = files.ToList();
+            });
         }
 
         public List<string> GetReportFiles(Context ctx, string rptId, bool isMaster)
         {
             ReportRecord report = Report(rptId);
-            return report == null ? new List<string>() : isMaster ? new List<string> { report.MasterFile } : report.Files.ToList();
+            return report == null ? new List<string>() : isMaster ? new[] { report.MasterFile }.Where(f => f != null).ToList() : report.Files.ToList();
         }
 
         public void AddRptDataContent(Context ctx, string rptId, JSONObject jsObj)
         {
-            Report(rptId).Content = jsObj;
+            Write(rptId, r => r.Content = jsObj);
         }
 
         public void UpdateUplaodStatus(Context ctx, string rptId, string cloudRptid)
         {
-            Report(rptId).CloudId = cloudRptid;
+            Write(rptId, r => r.CloudId = cloudRptid);
         }
 
         public void UpdateRptStatus(Context ctx, string rptId, int rptStatus)
         {
-            Report(rptId).Status = rptStatus;
+            Write(rptId, r => r.Status = rptStatus);
         }
 
         public JSONObject GetRptDataContent(Context ctx, string rptId)

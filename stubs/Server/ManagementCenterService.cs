@@ -467,12 +467,20 @@ namespace StandIn.Server
 
         public void ChangeUploadDate(Context mgmt, string dataCenterId, DateTime? uploadDate)
         {
-            Data.Dc(dataCenterId).UploadDate = uploadDate;
+            DcRecord record = Data.Dc(dataCenterId);
+            if (record != null)
+            {
+                record.UploadDate = uploadDate;
+            }
         }
 
         public void SaveDataCenterInfo(Context mgmt, string dataCenterId, string ptNo)
         {
-            Data.Dc(dataCenterId).PatchNo = ptNo;
+            DcRecord record = Data.Dc(dataCenterId);
+            if (record != null)
+            {
+                record.PatchNo = ptNo;
+            }
         }
 
         public List<ClientMcInfo> GetMCTenantInfos(Context mgmt, string datacenterId)
