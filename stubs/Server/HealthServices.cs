@@ -25,18 +25,6 @@ namespace StandIn.Server
             return McStore.Data.Reports.Get(rptId);
         }
 
-        /// <summary>
-        /// Writes to a report that CreateReport handed out; a write to an unknown id changes nothing.
-        /// </summary>
-        private static void Write(string rptId, Action<ReportRecord> write)
-        {
-            ReportRecord report = Report(rptId);
-            if (report != null)
-            {
-                write(report);
-            }
-        }
-
         public string CreateReport(Context ctx, Dictionary<string, object> args)
         {
             string id = McStore.Data.NextId("rpt");
@@ -46,7 +34,7 @@ namespace StandIn.Server
 
         public void AddReportFiles(Context ctx, string rptId, string masterFile, List<string> files)
         {
-            Write(rptId, r =>
+            McStore.Data.Reports.Update(rptId, r =>
             {
                 r.MasterFile = masterFile;
                 r.Files = files.ToList();
@@ -61,17 +49,17 @@ namespace StandIn.Server
 
         public void AddRptDataContent(Context ctx, string rptId, JSONObject jsObj)
         {
-            Write(rptId, r => r.Content = jsObj);
+            McStore.Data.Reports.Update(rptId, r => r.Content = jsObj);
         }
 
         public void UpdateUplaodStatus(Context ctx, string rptId, string cloudRptid)
         {
-            Write(rptId, r => r.CloudId = cloudRptid);
+            McStore.Data.Reports.Update(rptId, r => r.CloudId = cloudRptid);
         }
 
         public void UpdateRptStatus(Context ctx, string rptId, int rptStatus)
         {
-            Write(rptId, r => r.Status = rptStatus);
+            McStore.Data.Reports.Update(rptId, r => r.Status = rptStatus);
         }
 
         public JSONObject GetRptDataContent(Context ctx, string rptId)

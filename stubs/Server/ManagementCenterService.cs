@@ -152,12 +152,7 @@ namespace StandIn.Server
 
         public bool ModifyDataCenterForSite(Context mgmt, string dcId, List<string> sites)
         {
-            DcRecord record = Data.Dc(dcId);
-            if (record != null)
-            {
-                record.SiteIds = sites.ToList();
-            }
-            return record != null;
+            return Data.DataCenters.Update(dcId, record => record.SiteIds = sites.ToList());
         }
 
         public bool MLIsUsed(Context mgmt, string dcId, int localedId)
@@ -467,20 +462,12 @@ namespace StandIn.Server
 
         public void ChangeUploadDate(Context mgmt, string dataCenterId, DateTime? uploadDate)
         {
-            DcRecord record = Data.Dc(dataCenterId);
-            if (record != null)
-            {
-                record.UploadDate = uploadDate;
-            }
+            Data.DataCenters.Update(dataCenterId, record => record.UploadDate = uploadDate);
         }
 
         public void SaveDataCenterInfo(Context mgmt, string dataCenterId, string ptNo)
         {
-            DcRecord record = Data.Dc(dataCenterId);
-            if (record != null)
-            {
-                record.PatchNo = ptNo;
-            }
+            Data.DataCenters.Update(dataCenterId, record => record.PatchNo = ptNo);
         }
 
         public List<ClientMcInfo> GetMCTenantInfos(Context mgmt, string datacenterId)
@@ -536,12 +523,7 @@ namespace StandIn.Server
 
         public bool SetDBRunTask(string dbId)
         {
-            DcRecord record = Data.Dc(dbId);
-            if (record != null)
-            {
-                record.RunTask = !record.RunTask;
-            }
-            return record != null;
+            return Data.DataCenters.Update(dbId, record => record.RunTask = !record.RunTask);
         }
 
         public string GetTianTiFlowStroageReportApiInfo()
@@ -602,12 +584,7 @@ namespace StandIn.Server
 
         public bool UpdateUserPrivateKeyInfo(Context ctx, string dbid, string encrytpitonType)
         {
-            DcRecord record = Data.Dc(dbid);
-            if (record != null)
-            {
-                record.EncryptionType = encrytpitonType;
-            }
-            return record != null;
+            return Data.DataCenters.Update(dbid, record => record.EncryptionType = encrytpitonType);
         }
 
         public bool GetQueryDbIsableConnect(Context mgmt, string queryDbId)

@@ -381,6 +381,19 @@ namespace StandIn.Server
             return versions[key] = versions.Get(key) + 1;
         }
 
+        /// <summary>
+        /// Writes to a key's record when there is one; a write to an unknown key changes nothing. Answers whether it wrote.
+        /// </summary>
+        public static bool Update<TKey, TValue>(this IDictionary<TKey, TValue> records, TKey key, Action<TValue> write) where TValue : class
+        {
+            TValue value = records.Get(key);
+            if (value != null)
+            {
+                write(value);
+            }
+            return value != null;
+        }
+
         public static TValue GetOrAdd<TKey, TValue>(this IDictionary<TKey, TValue> records, TKey key) where TValue : new()
         {
             TValue value;
