@@ -160,7 +160,17 @@ namespace Kingdee.BOS.MC.ServiceHelper
                 // packages to pre-import" resource string is returned instead.
                 if(dctPackageFiles.Count>0)
                 {
-                    ret = svc.Import(ctx, dctPackageFiles);
+                    try
+                    {
+                        ret = svc.Import(ctx, dctPackageFiles);
+                    }
+                    finally
+                    {
+                        foreach (Stream stream in dctPackageFiles.Values)
+                        {
+                            stream.Dispose();
+                        }
+                    }
                 }
                 else
                 {
@@ -205,8 +215,7 @@ namespace Kingdee.BOS.MC.ServiceHelper
             foreach (var package in packages)
             {
                 // The key is the file name alone, so a repeated name would make Add throw. The
-                // streams are opened here and are not disposed anywhere in this method or its
-                // callers.
+                // streams are opened here and RebuildFileServer disposes them after the import.
                 dctPackages.Add(Path.GetFileName(package), File.Open(package, FileMode.Open, FileAccess.Read));
             }
             return dctPackages;

@@ -31,13 +31,18 @@ namespace Tests
         }
 
         /// <summary>
-        /// The result's success and message, then the file names of the packages imported.
+        /// The result's success and message, then the file names of the packages imported. Throws
+        /// while a package file is still held open.
         /// </summary>
         public string[] Rebuild()
         {
             McStore.DataFolder = Path.Combine(HttpRuntime.AppDomainAppPath, "mcdata");
             HttpContext.Current = new HttpContext(new SimpleWorkerRequest("default.aspx", "", new StringWriter()));
             var result = PackageServiceHelper.RebuildFileServer(new Context());
+            foreach (string file in Directory.GetFiles(HttpContext.Current.Server.MapPath("~/app_data/packages")))
+            {
+                File.Open(file, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            }
             var imported = PackageServiceHelper.GetImportedPacakges(new Context()).Select(p => p.FileName).OrderBy(f => f);
             return new[] { result.Successful.ToString(), result.Message }.Concat(imported).ToArray();
         }
