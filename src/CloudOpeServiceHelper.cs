@@ -15,9 +15,8 @@ namespace Kingdee.BOS.MC.ServiceHelper
             var service = ServiceFactory.GetService<ICloudOpeService>(mmgt);
             try
             {
-                // Only this call and ValidatePwd... no: only this call hands the context on to the
-                // service. The encrypt, decrypt and validate calls pass only file and password
-                // data.
+                // Only this call hands the context on to the service. The encrypt, decrypt and
+                // validate calls pass only file and password data.
                 return service.ReportUploadProgress(mmgt, prg);
             }
             finally
