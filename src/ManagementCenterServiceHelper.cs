@@ -1202,8 +1202,6 @@ namespace Kingdee.BOS.MC.ServiceHelper
             bool rets = true;
             ExecuteServiceMethod(mgmt, sc =>
             {
-                // The true starting value is replaced by the service result, so a normal return
-                // always reflects the service's answer.
                 rets = sc.UpdateFlowControlInfo(info);
             });
             return rets;
