@@ -152,10 +152,7 @@ namespace Kingdee.BOS.MC.ServiceHelper
             ResultInfo<ConflictInfo> ret = null;
             ExecuteServiceMethod(ctx, (svc) =>
             {
-                Dictionary<string, Stream> dctPackageFiles = new Dictionary<string, Stream>();
-                // The empty dictionary created on the line above is replaced at once by the result
-                // of GetPreInstalledPackages.
-                dctPackageFiles = GetPreInstalledPackages();
+                Dictionary<string, Stream> dctPackageFiles = GetPreInstalledPackages();
                 // With no packages found, the service is not called. A result built from the "no
                 // packages to pre-import" resource string is returned instead.
                 if(dctPackageFiles.Count>0)
