@@ -92,18 +92,18 @@ namespace Kingdee.BOS.MC.ServiceHelper
             // Packages are read for data center "999" even when creating it, so the new console
             // starts with that center's pending package list.
             var pkgIds = PackageServiceHelper.GetNeedUpgradePkgs(mgmt, "999");
-            var upgradeArg = new StartArg()
+            var createArg = new StartArg()
             {
                 BatchNum = "Upgrade",
                 IgnoreWarning = true,
                 InstallItem = new InstallItem() { DataCenterIds = new List<string>() { "999" } },
                 PkgIds = pkgIds
             };
-            var upgradeRet = ManagementCenterServiceHelper.CreateDataCenter(mgmt, dc, upgradeArg);
+            var createRet = ManagementCenterServiceHelper.CreateDataCenter(mgmt, dc, createArg);
             // On failure errMsg carries the Chinese text of the result and false is returned.
-            if (upgradeRet.Result != OpeResult.Success)
+            if (createRet.Result != OpeResult.Success)
             {
-                errMsg = upgradeRet.GetMsg(MsgType.CHN);
+                errMsg = createRet.GetMsg(MsgType.CHN);
                 return false;
             }
 
