@@ -103,11 +103,11 @@ namespace Kingdee.BOS.MC.ServiceHelper
         /// <summary>
         /// 接口调用公用方法
         /// </summary>
-        /// <typeparam name="TReuslt"></typeparam>
+        /// <typeparam name="TResult"></typeparam>
         /// <param name="ctx"></param>
         /// <param name="method"></param>
         /// <returns></returns>
-        private static TReuslt UsingService<TReuslt>(Context ctx, Func<IDBPerformanceService, TReuslt> method)
+        private static TResult UsingService<TResult>(Context ctx, Func<IDBPerformanceService, TResult> method)
         {
             // Acquired before the try, so a failure to obtain the service is not caught here and
             // no close is attempted.

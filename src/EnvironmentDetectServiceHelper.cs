@@ -120,7 +120,7 @@ namespace Kingdee.BOS.MC.ServiceHelper
         /// Generic wrapper that returns the delegate's result and always closes the service in
         /// finally.
         /// </summary>
-        static TReuslt UsingService<TReuslt>(Context ctx, Func<IEnvironmentDetectService, TReuslt> method)
+        static TResult UsingService<TResult>(Context ctx, Func<IEnvironmentDetectService, TResult> method)
         {
             IEnvironmentDetectService service = ServiceFactory.GetService<IEnvironmentDetectService>(ctx);
             try
