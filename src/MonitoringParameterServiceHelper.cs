@@ -86,15 +86,14 @@ namespace Kingdee.BOS.MC.ServiceHelper
             {
                 // The conversion runs inside the callback, so a failed conversion still closes the
                 // connection through the finally block.
-                Type type = typeof(T);
-                var temp = service.GetValue(ctx,key);
+                var value = service.GetValue(ctx,key);
                 // A missing value yields default(T): null for reference types, zero or false for
                 // value types, so callers cannot tell "absent" from a stored zero.
-                if (temp == null) return default(T);
+                if (value == null) return default(T);
                 // The value is turned into a string and then parsed, so the stored text must be
                 // convertible to T; for example "30" becomes 30 for int, while "abc" throws
                 // FormatException or InvalidCastException.
-                return (T)Convert.ChangeType(temp.ToString(), type);
+                return (T)Convert.ChangeType(value.ToString(), typeof(T));
             });
         }
         /// <summary>
