@@ -84,7 +84,7 @@ namespace Kingdee.BOS.MC.ServiceHelper
                 // Closed in finally so the connection is released even when the remote call
                 // throws.
                 Kingdee.BOS.MC.Contracts.ServiceFactory.CloseService(service);
-            };
+            }
         }
 
         /// <summary>

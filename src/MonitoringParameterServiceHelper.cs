@@ -137,7 +137,7 @@ namespace Kingdee.BOS.MC.ServiceHelper
             finally
             {
                 ServiceFactory.CloseService(service);
-            };
+            }
         }
     }
 }
