@@ -75,7 +75,7 @@ namespace Kingdee.BOS.MC.ServiceHelper
         private static void ExecuteServiceMethod(Context ctx, Action<ICloudAccountAppService> action)
         {
             // This service comes from the dedicated GetCloudAccountAppService factory method, not
-            // from the generic GetService used by the other helpers.
+            // from the generic GetService.
             var service = ServiceFactory.GetCloudAccountAppService(ctx);
             try
             {
